@@ -104,6 +104,8 @@ public class JobTests
 		Near(-9, camera.z);
 		Near(5 * 2 / 60.0, camera.y);
 		Near(2.5, level.pivot.transform.localEulerAngles.y);
+		Frames(1);
+		Near(2.5 * 3 / 60.0, level.mainCamera.transform.eulerAngles.y);
 
 		level.cameraControl.target = null;
 		Frames(1);
