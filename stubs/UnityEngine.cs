@@ -107,11 +107,12 @@ namespace UnityEngine
 		{
 			Time.deltaTime = seconds * Time.timeScale;
 			StartBehaviours();
-			foreach (var behaviour in Running())
+			var running = Running();
+			foreach (var behaviour in running)
 			{
 				Send(behaviour, "Update");
 			}
-			foreach (var behaviour in Running())
+			foreach (var behaviour in running)
 			{
 				Send(behaviour, "LateUpdate");
 			}
