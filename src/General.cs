@@ -19,7 +19,7 @@ public class General : MonoBehaviour
 		private float completetimer = 3;
 		float gameOverTimer = 2;
 
-		private bool once, pauseGame, quitGame, levelcomplestats;
+		private bool once, pauseGame, quitGame, levelcompletestats;
 
 		void  Start() 
 		{
@@ -89,7 +89,7 @@ public class General : MonoBehaviour
 			
 					OtherGUIClose();
 
-					if(levelcomplestats)
+					if(levelcompletestats)
 					{
 						//set counting sound
 						if(t_totalearnings != totalEarnings)
@@ -331,19 +331,19 @@ public class General : MonoBehaviour
 			// Each star count from 0 to 3 starts the results count. Any other value leaves it off.
 			if(levelstars==0)
 			{
-				levelcomplestats=true;
+				levelcompletestats=true;
 			}
 			else if(levelstars==1)
 			{
-				levelcomplestats=true;
+				levelcompletestats=true;
 			}
 			else if(levelstars==2)
 			{
-				levelcomplestats=true;
+				levelcompletestats=true;
 			}
 			else if(levelstars==3)
 			{
-				levelcomplestats=true;
+				levelcompletestats=true;
 			}
 		}
 		
