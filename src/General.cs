@@ -137,7 +137,7 @@ public class General : MonoBehaviour
 							if(!saveonce)
 							{
 								//store earned cash
-								PlayerPrefs.SetInt("CASH",PlayerPrefs.GetInt("CASH")+Mathf.RoundToInt(totalEarnings));
+								PlayerPrefs.SetInt("CASH",PlayerPrefs.GetInt("CASH")+totalEarnings);
 								saveonce=true;
 							}
 						}
@@ -369,7 +369,7 @@ public class General : MonoBehaviour
 		// Doubles the total, then adds half of the new value. For example, 590 becomes 1180 and
 		// 590 more cash is saved.
 		totalEarnings = totalEarnings * 2;
-		PlayerPrefs.SetInt("CASH",PlayerPrefs.GetInt("CASH")+Mathf.RoundToInt(totalEarnings/2));
+		PlayerPrefs.SetInt("CASH",PlayerPrefs.GetInt("CASH")+totalEarnings/2);
 		doubleEarningsPanel.SetActive(false);
 	}
 	private bool heyzaponce, saveonce;
