@@ -1,11 +1,11 @@
 using UnityEngine;
 
+/// <summary>
+/// Pinch zoom that changes fieldOfView only, so the Camera must be on this object and in
+/// perspective mode.
+/// </summary>
 public class ZoomCamera : MonoBehaviour 
 	{
-		/// <summary>
-		/// Pinch zoom that changes fieldOfView only, so the Camera must be on this object and in
-		/// perspective mode.
-		/// </summary>
 		public float perspectiveZoomSpeed = 0.1f;        // The rate of change of the field of view in perspective mode.
 		public float orthoZoomSpeed = 0.1f;        // The rate of change of the orthographic size in orthographic mode.        
 
