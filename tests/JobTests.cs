@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs of shared/JOBS.md on a level joined as the start joins it. The scripts share static
+/// What each script does, on a level joined as the start joins it. The scripts share static
 /// state, so the tests stay in this one class, which runs them one at a time.
 /// </summary>
 public class JobTests
